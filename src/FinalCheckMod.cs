@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FinalCheckMod : MonoBehaviour {
+    public UnityEngine.UI.Image Pic;
+    public UnityEngine.UI.Text Description;
+}
