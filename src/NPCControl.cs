@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate void OnDie(GameObject go);
-public delegate void OnActivateTurrets(bool isActivat);
 
 /// <summary>
 /// Enemy core: path following, turret switching, damage with a hit flash, death with scores, loot

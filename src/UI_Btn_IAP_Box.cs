@@ -25,8 +25,8 @@ public class UI_Btn_IAP_Box : MonoBehaviour, UnityEngine.EventSystems.IPointerCl
         if (FireFly)
         {
             // Ship slot 2 is the one this box grants, so it is sold out once that ship is no
-            // longer NotEquip.
-            if (GameEnvironment.HShipStatus[2] != HangarShipStatus.NotEquip)
+            // longer Buy.
+            if (GameEnvironment.HShipStatus[2] != HangarShipStatus.Buy)
             {
                 if (SoldOut) SoldOut.SetActive(true);
             }

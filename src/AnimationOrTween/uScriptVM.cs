@@ -406,7 +406,6 @@ public struct MegaScatterInst
 
 
 
-public delegate void IapInit(List<IAPObj> IapList, bool Ok);
 
 
 
@@ -417,7 +416,6 @@ public delegate void IapInit(List<IAPObj> IapList, bool Ok);
 public enum CrystalShopOpen  {Direct, EnergyBuy, CoinsShop, ForgeSkip ,BuyShip1, Revive, MissionSkipFinal, ForgeWork, BuyShip2, Boost, MissionSkipStart, FinalEnergyLow,
 	SurvivalFinalEnergyLow, StartEnergyLow, SurvivalStartEnergyLow, BoxShop, UpdateMod}
 
-public delegate void IapPurchase (bool Ok);
 
 
 
