@@ -150,7 +150,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
                         continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
                         continue;
@@ -190,7 +190,7 @@ namespace UnityEngine
                     copy.Add(CopyValue(item, map, depth + 1));
                 return copy;
             }
-            if (t.IsSerializable)
+            if (t.IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                     ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
