@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Rect, string>> labels = new List<KeyValuePair<Rect, string>>();
         static object pendingLevel;
         static int building;
-        static int nextOrder;
 
         /// <summary>The device the game runs on; the host may change any of it.</summary>
         public static RuntimePlatform Platform = RuntimePlatform.Android;
@@ -208,7 +207,6 @@ namespace UnityEngine
                 if (go.inScene)
                     continue;
                 go.inScene = true;
-                go.order = nextOrder++;
                 scene.Add(go);
             }
             if (root.activeInHierarchy)

@@ -13,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal bool activeFlag = true;
         [NonSerialized] internal bool inScene;
         [NonSerialized] internal bool persistent;
-        [NonSerialized] internal int order;
 
         public int layer;
         public string tag = "Untagged";
