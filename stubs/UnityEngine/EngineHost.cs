@@ -25,11 +25,11 @@ namespace UnityEngine
         static int building;
 
         /// <summary>The device the game runs on; the host may change any of it.</summary>
-        public static RuntimePlatform Platform = RuntimePlatform.Android;
-        public static string OperatingSystem = "Android OS 7.0 / API-24 (NRD90M/G930FXXU1DQJ8)";
-        public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int ScreenWidth = 720;
-        public static int ScreenHeight = 1280;
+        public static RuntimePlatform Platform;
+        public static string OperatingSystem;
+        public static NetworkReachability InternetReachability;
+        public static int ScreenWidth;
+        public static int ScreenHeight;
         public static int TouchCount;
         public static bool LogToConsole = true;
 
@@ -43,6 +43,19 @@ namespace UnityEngine
         public static string PlayerPrefsFile = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
             "engine-stand-in", "playerprefs.json");
+
+        static EngineHost() { ResetDevice(); }
+
+        /// <summary>An Android phone on a local network, upright.</summary>
+        static void ResetDevice()
+        {
+            Platform = RuntimePlatform.Android;
+            OperatingSystem = "Android OS 7.0 / API-24 (NRD90M/G930FXXU1DQJ8)";
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            ScreenWidth = 720;
+            ScreenHeight = 1280;
+            TouchCount = 0;
+        }
 
         internal static int loadedLevel;
         internal static string loadedLevelName = string.Empty;
@@ -157,12 +170,7 @@ namespace UnityEngine
             loadedLevel = 0;
             loadedLevelName = string.Empty;
             Time.Reset();
-            Platform = RuntimePlatform.Android;
-            OperatingSystem = "Android OS 7.0 / API-24 (NRD90M/G930FXXU1DQJ8)";
-            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            ScreenWidth = 720;
-            ScreenHeight = 1280;
-            TouchCount = 0;
+            ResetDevice();
             QuitRequested = false;
             Application.ClearLogHandlers();
             RenderSettings.Reset();

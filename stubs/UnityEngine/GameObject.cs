@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            if (typeof(T) == typeof(Transform) || (typeof(T) == typeof(RectTransform) && transform is RectTransform))
+            if (typeof(T) == typeof(Transform))
                 return (T)(Component)transform;
             if (RectTransform.Needed(typeof(T)) && !(transform is RectTransform))
                 transform.ReplaceWithRect();
