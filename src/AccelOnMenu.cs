@@ -36,7 +36,7 @@ public class AccelOnMenu : MonoBehaviour
 
 		// A reading of 1 becomes 90, and the cast then drops the fraction.
 		D_inp.x *= 90.0f;
-		D_inp.x = (int)D_inp.x / Treshold * Treshold;
+		D_inp.x = (int)(D_inp.x / Treshold) * Treshold;
 		Spd = Speed;
 	}
 }

@@ -70,7 +70,7 @@ public class MyDebug : MonoBehaviour
 
     private void Start ()
     {
-        if (instance)
+        if (instance && instance != this)
         {
             Destroy(gameObject);
             return;

@@ -87,6 +87,7 @@ public class ObjectShakerLine: MonoBehaviour
         }
 
         // Snaps back to the exact start position so smoothing leaves no drift.
+        pos = DestPos = StartPos;
         if (LocalSpace)
         {
             Obj.transform.localPosition = StartPos;
