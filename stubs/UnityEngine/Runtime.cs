@@ -142,6 +142,13 @@ namespace UnityEngine
         }
     }
 
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+
+        public string text { get; private set; }
+    }
+
     /// <summary>Saved values, kept in one file (EngineHost.PlayerPrefsFile) from Save to the next start.</summary>
     public static class PlayerPrefs
     {
