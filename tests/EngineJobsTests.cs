@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -9,17 +10,6 @@ using Xunit;
 public class EngineJobsTests
 {
     public EngineJobsTests() { EngineHost.Reset(); }
-
-    static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
-
-    static T AddUi<T>(string name) where T : Component { return Add<RectTransform>(name).gameObject.AddComponent<T>(); }
-
-    static int Count(string name) { return Object.FindObjectsOfType<GameObject>().Count(g => g.name == name); }
-
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-    {
-        Assert.True((expected - actual).magnitude < tolerance, expected + " expected, was " + actual);
-    }
 
     [Fact]
     public void MenuTiltMovesAndTurnsInTresholdStepsWithinLimits()

@@ -111,6 +111,9 @@ namespace UnityEngine
             task = uri.IsFile
                 ? Task.Run(() => File.ReadAllBytes(uri.LocalPath))
                 : Task.Run(() => new HttpClient().GetByteArrayAsync(uri));
+            // A local file is read before the next frame.
+            if (uri.IsFile)
+                ((IAsyncResult)task).AsyncWaitHandle.WaitOne();
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
