@@ -108,12 +108,16 @@ namespace UnityEngine
         public WWW(string url)
         {
             var uri = new Uri(url);
-            task = uri.IsFile
-                ? Task.Run(() => File.ReadAllBytes(uri.LocalPath))
-                : Task.Run(() => new HttpClient().GetByteArrayAsync(uri));
-            // A local file is read before the next frame.
             if (uri.IsFile)
-                ((IAsyncResult)task).AsyncWaitHandle.WaitOne();
+            {
+                // A local file is read at once; a failure is kept as the error.
+                task = new Task<byte[]>(() => File.ReadAllBytes(uri.LocalPath));
+                task.RunSynchronously();
+            }
+            else
+            {
+                task = Task.Run(() => new HttpClient().GetByteArrayAsync(uri));
+            }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
