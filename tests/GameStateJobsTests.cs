@@ -19,17 +19,6 @@ public class GameStateJobsTests
         GameEnvironment.loaded = false;
     }
 
-    // The boot scene's tables: three ad slots, the four cores and the mods that the special offer names.
-    static DataBase Data()
-    {
-        var data = Add<DataBase>("DataBase");
-        data.AdsTime = data.gameObject.AddComponent<AdsTimeLine>();
-        data.AdsTime.TimeLine = new[] { new AdsTime { Coins = 10 }, new AdsTime { Coins = 20 }, new AdsTime { Coins = 30 } };
-        data.CoreList = Enumerable.Range(0, 4).Select(i => new CoreObj()).ToArray();
-        data.ModList = new[] { "ARMOR+LASER", "LASER 1", "SHIELD 2" }.Select(n => new Modificator { Name = n, AllPoints = 5 }).ToArray();
-        return data;
-    }
-
     static ObbCheck Obb()
     {
         var obb = Add<ObbCheck>("Obb");

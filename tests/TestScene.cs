@@ -9,6 +9,17 @@ public static class TestScene
 
     public static T AddUi<T>(string name) where T : Component { return Add<RectTransform>(name).gameObject.AddComponent<T>(); }
 
+    // The boot scene's tables: three ad slots, the four cores and the mods that the special offer names.
+    public static DataBase Data()
+    {
+        var data = Add<DataBase>("DataBase");
+        data.AdsTime = data.gameObject.AddComponent<AdsTimeLine>();
+        data.AdsTime.TimeLine = new[] { new AdsTime { Coins = 10 }, new AdsTime { Coins = 20 }, new AdsTime { Coins = 30 } };
+        data.CoreList = Enumerable.Range(0, 4).Select(i => new CoreObj()).ToArray();
+        data.ModList = new[] { "ARMOR+LASER", "LASER 1", "SHIELD 2" }.Select(n => new Modificator { Name = n, AllPoints = 5 }).ToArray();
+        return data;
+    }
+
     public static int Count(string name) { return Object.FindObjectsOfType<GameObject>().Count(g => g.name == name); }
 
     public static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
