@@ -49,12 +49,7 @@ public class UI_Wnd_IAP : MonoBehaviour
 
     IEnumerator Flash (GameObject go)
     {
-        float t = 0;
-        while (t < 1f)
-        {
-            t += Time.unscaledDeltaTime;
-            yield return null;
-        }
+        yield return new WaitForUnscaledSeconds(1f);
         Destroy(go);
     }
 
@@ -74,12 +69,7 @@ public class UI_Wnd_IAP : MonoBehaviour
     IEnumerator Lock (float time)
     {
         Animating = true;
-        float t = 0;
-        while (t < time)
-        {
-            t += Time.unscaledDeltaTime;
-            yield return null;
-        }
+        yield return new WaitForUnscaledSeconds(time);
         Animating = false;
     }
 }
