@@ -31,10 +31,6 @@ public class ShopJobsTests
         return c;
     }
 
-    static PlaySound Sound(string name) { return Add<AudioSource>(name).gameObject.AddComponent<PlaySound>(); }
-
-    static bool Playing(PlaySound sound) { return sound.GetComponent<AudioSource>().isPlaying; }
-
     T Button<T>(string name) where T : Component { return Under<Button>(name, wnd).gameObject.AddComponent<T>(); }
 
     // The reward effect: six coins spawned over RespTime and pulled straight to the end point.

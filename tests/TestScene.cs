@@ -9,6 +9,10 @@ public static class TestScene
 
     public static T AddUi<T>(string name) where T : Component { return Add<RectTransform>(name).gameObject.AddComponent<T>(); }
 
+    public static PlaySound Sound(string name) { return Add<AudioSource>(name).gameObject.AddComponent<PlaySound>(); }
+
+    public static bool Playing(PlaySound sound) { return sound.GetComponent<AudioSource>().isPlaying; }
+
     // The boot scene's tables: three ad slots, the four cores and the mods that the special offer names.
     public static DataBase Data()
     {
