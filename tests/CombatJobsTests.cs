@@ -79,7 +79,7 @@ public class CombatJobsTests
     static PathManager Path(params Vector3[] points)
     {
         var path = Add<PathManager>("Path");
-        path.waypoints = points.Select(p => { var t = new GameObject("Point").transform; t.position = p; return t; }).ToArray();
+        path.waypoints = points.Select(p => At(Add<Transform>("Point"), p.x, p.z)).ToArray();
         return path;
     }
 
