@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The stage camera: starts the stage, keeps the borders of the ground (y = 0) that it sees,
+/// The stage camera: resets the stage's state as the stage starts, keeps the borders of the ground (y = 0) that it sees,
 /// counts the stage time while the stage runs, and ends a lost stage.
 /// </summary>
 public class CameraSlider : MonoBehaviour

@@ -1,5 +1,5 @@
 /// <summary>
-/// The end of a stage: Wait is set while a final crate holds the stage open.
+/// The end of a stage: Wait is set when a final crate comes.
 /// </summary>
 public static class GameOver
 {
