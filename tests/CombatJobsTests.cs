@@ -1,60 +1,15 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static TestScene;
-using Random = UnityEngine.Random;
 
 /// <summary>The combat jobs: enemies, bonuses and turrets, on a stage built as its scene holds it.</summary>
-public class CombatJobsTests
+public class CombatJobsTests : StageTests
 {
-    ShipContol ship;
-    Canvas canvas;
     NPCControl npc;
     CrateBonus crate;
-
-    public CombatJobsTests()
-    {
-        EngineHost.Reset();
-        Random.seed = 1;
-    }
-
-    // The stage: the camera 20 over the ground looking down (it sees x ±6.5, z ±11.5), the ship at z -8 and the HUD.
-    void Stage(Action build)
-    {
-        EngineHost.Build(() =>
-        {
-            var cam = Add<Camera>("Camera");
-            cam.gameObject.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 20, 0);
-            cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-            cam.gameObject.AddComponent<CameraSlider>();
-            ship = At(Add<ShipContol>("Ship"), 0, -8);
-            var gui = Add<GameGUI>("HUD");
-            gui.MainCanvas = canvas = AddUi<Canvas>("Canvas");
-            gui.ScoresGUI = Prefab(AddUi<Text>("Score"));
-            build();
-        });
-        EngineHost.Step(0.02f);
-    }
-
-    static T Prefab<T>(T c) where T : Component { EngineHost.Prefab(c.gameObject); return c; }
-
-    static T At<T>(T c, float x, float z) where T : Component { c.transform.position = new Vector3(x, 0, z); return c; }
-
-    static GameObject Prefab(string name) { return EngineHost.Prefab(new GameObject(name)); }
-
-    // An enemy with its mover and one material that flashes.
-    static NPCControl Npc(string name, float health)
-    {
-        var npc = Add<hoMove>(name).gameObject.AddComponent<NPCControl>();
-        npc.Health = health;
-        npc.DmgList = new List<GameObject>();
-        npc.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material();
-        return npc;
-    }
 
     static CrateBonus Crate(string name, float health)
     {
@@ -91,8 +46,6 @@ public class CombatJobsTests
         npc.transform.position = at;
         return npc;
     }
-
-    static void Hit(Component target, float dmg) { target.SendMessage("DoDamage", new DmgPar(dmg, Vector3.zero)); }
 
     static int Materials(Component c) { return c.GetComponent<MeshRenderer>().sharedMaterials.Length; }
 
