@@ -2,8 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The stage camera: resets the stage's state as the stage starts, keeps the borders of the ground (y = 0) that it sees,
-/// counts the stage time while the stage runs, and ends a lost stage.
+/// The stage camera: resets the stage's state as the stage starts, then uses a bought distance
+/// boost, keeps the borders of the ground (y = 0) that it sees, counts the stage time while the
+/// stage runs, and ends a lost stage.
 /// </summary>
 public class CameraSlider : MonoBehaviour
 {
@@ -26,6 +27,12 @@ public class CameraSlider : MonoBehaviour
         StageEnviroment.Reset();
         cam = GetComponent<Camera>();
         UpdateBorders();
+    }
+
+    private void Start ()
+    {
+        if (DistanceBoost.Instance)
+            DistanceBoost.Instance.GoDistance();
     }
 
     private void Update ()
