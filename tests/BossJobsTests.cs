@@ -110,6 +110,7 @@ public class BossJobsTests : StageTests
             end.BrainObj = brain;
             end.Target = At(Add<Transform>("Target"), 0, 10).gameObject;
             end.Speed = 5;
+            Add<TimeLine>("Script").EventList = new[] { Event(9, GameEventStart.Activate, end.gameObject) }.ToList();
         });
         Assert.True(brain.Grab.activeSelf && brain.GetComponent<Animator>().GetBool("Conected"));
         EngineHost.Run(2);
@@ -122,8 +123,7 @@ public class BossJobsTests : StageTests
         Assert.True(brain.transform.position.z < -14 && gui.Dialog.activeSelf && gui.DialogText.text == "d14");
         EngineHost.Run(4.5f);
         Assert.True(!gui.Dialog.activeSelf && StageEnviroment.Lose);
-        end.gameObject.SetActive(true);
-        EngineHost.Run(3.1f);
+        EngineHost.Run(3.5f);
         Assert.True(brain.Finish && !brain.Rope.activeSelf && !brain.gameObject.activeSelf && Count("End") == 0);
         Assert.True(brain.transform.position.z > 9);
     }
