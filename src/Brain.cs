@@ -52,7 +52,7 @@ public class Brain : MonoBehaviour {
             this.Tow = false;
             anim.SetBool("Conected", Tow);
         }
-        if ((Tow == false) && (dist <= this.GrabRadius) && !Lost)
+        else if ((Tow == false) && (dist <= this.GrabRadius) && !Lost)
         {
             Glou.SetActive(true);
             Grab.SetActive(true);

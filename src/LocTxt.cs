@@ -14,7 +14,7 @@ public class LocTxt : MonoBehaviour
     {
         txt = GetComponent<Text>();
         key = txt.text;
-        txt.text = GameEnvironment.GetTextValue(key);
+        OnChangeLanguage(GameEnvironment.Translator);
         GameEnvironment.Translator.OnChangeLanguage += OnChangeLanguage;
     }
 

@@ -50,8 +50,9 @@ public class ParticleUnscaledTime:MonoBehaviour
 		{
 			if (ps)
 			{
-				// Simulating with restart false advances the systems by a single frame's time.
-				ps.Simulate(Time.unscaledDeltaTime, true, false);
+				// The list holds the nested systems too, so each is stepped without its children; restart
+				// false advances it by a single frame's time.
+				ps.Simulate(Time.unscaledDeltaTime, false, false);
 			}
 		}
     }

@@ -13,7 +13,8 @@ public class SpeedLineElmnt
 
 /// <summary>
 /// A wave: the NPCs under its holders (children named by their path index) start on their paths
-/// one frame after their own Start. With AplayForUnits they change pace by MoveSpeedLine.
+/// one frame after their own Start. They change pace by MoveSpeedLine: with AplayForUnits each NPC
+/// on its own clock, else the wave on its clock for all its movers (_MTarget).
 /// </summary>
 public class Respawn : MonoBehaviour
 {
@@ -45,5 +46,21 @@ public class Respawn : MonoBehaviour
         }
         foreach (NPCControl npc in npcs)
             npc.StartNPC(this);
+        if (!AplayForUnits)
+            StartCoroutine(SpeedLine());
+    }
+
+    // Each entry comes its time after the one before, as in NPCControl, and gives each mover a draw.
+    IEnumerator SpeedLine ()
+    {
+        for (int i = 0; i < MoveSpeedLine.Count; i++)
+        {
+            yield return new WaitForSeconds(MoveSpeedLine[i].time);
+            foreach (hoMove move in _MTarget)
+                if (move)
+                    move.tween.timeScale = 1 + UnityEngine.Random.Range(MoveSpeedLine[i].MinSpeed, MoveSpeedLine[i].MaxSpeed) / move.speed;
+            if (i == MoveSpeedLine.Count - 1 && LoopSpeed)
+                i = -1;
+        }
     }
 }

@@ -24,6 +24,7 @@ public class UIRotateTransform : MonoBehaviour
         if (!Transform)
             Transform = GetComponent<RectTransform>();
 
+        RSpeed = Speed;
         start = true;
         // OnEnable ran before start was set and did nothing, so the first setup happens here.
         OnEnable();
@@ -37,6 +38,7 @@ public class UIRotateTransform : MonoBehaviour
 
             if (PingPong)
             {
+                StopAllCoroutines();
                 StartCoroutine(Pong());
             }
         }
@@ -60,7 +62,6 @@ public class UIRotateTransform : MonoBehaviour
 
     IEnumerator Pong()
     {
-        RSpeed = Speed;
         Vector3 tSpeed = Vector3.zero;
 
         float td = 1;
@@ -106,8 +107,7 @@ public class UIRotateTransform : MonoBehaviour
     {
         if (!pause)
         {
-            // Resuming re-runs OnEnable, which resets rotation and starts another Pong coroutine
-            // on top of any running one.
+            // Resuming re-runs OnEnable, which resets rotation and restarts the one Pong coroutine.
             OnEnable();
         }
     }

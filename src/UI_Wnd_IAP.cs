@@ -29,6 +29,8 @@ public class UI_Wnd_IAP : MonoBehaviour
     private void OnDisable ()
     {
         IapManager.OnIapInit -= IapInit;
+        // Closing stops Lock, so the lock is released here.
+        Animating = false;
     }
 
     void IapInit (List<IAPObj> ios, bool ok)

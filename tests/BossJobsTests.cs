@@ -119,6 +119,13 @@ public class BossJobsTests : StageTests
         At(ship, 6, -8);
         EngineHost.Step(0.02f);
         Assert.True(!brain.Grab.activeSelf && Playing(brain.BreakSound));
+        // A dead ship does not grab it again, even close by.
+        ship._health = 0;
+        At(ship, 0, brain.transform.position.z + 1);
+        EngineHost.Step(0.02f);
+        Assert.False(brain.Grab.activeSelf);
+        ship._health = 100;
+        At(ship, 6, -8);
         EngineHost.Run(2.2f);
         Assert.True(brain.transform.position.z < -14 && gui.Dialog.activeSelf && gui.DialogText.text == "d14");
         EngineHost.Run(4.5f);

@@ -53,7 +53,7 @@ public class CombatJobsTests : StageTests
     public void WaveStartsItsEnemiesOnTheirPathsAndFreesThemAtThePathEndOrOffScreen()
     {
         Respawn wave = null;
-        NPCControl down = null, across = null;
+        NPCControl down = null, across = null, paced = null;
         Stage(() =>
         {
             wave = Add<Respawn>("Wave");
@@ -62,12 +62,18 @@ public class CombatJobsTests : StageTests
             wave.MoveSpeedLine = new List<SpeedLineElmnt> { new SpeedLineElmnt { time = 0.5f, MinSpeed = 5, MaxSpeed = 5 } };
             down = Held("0", wave, Npc("Down", 10), new Vector3(-2, 3, 0));
             across = Held("1", wave, Npc("Across", 10), new Vector3(2, 0, 10));
+            // Without AplayForUnits the wave paces its movers itself.
+            var whole = Add<Respawn>("Whole");
+            whole.AttackPath = wave.AttackPath;
+            whole.MoveSpeedLine = new List<SpeedLineElmnt> { new SpeedLineElmnt { time = 0.2f, MinSpeed = 3, MaxSpeed = 3 } };
+            paced = Held("0", whole, Npc("Paced", 10), new Vector3(4, 0, 0));
         });
         int died = 0;
         down.OnDie += go => died++;
         across.OnDie += go => died++;
         EngineHost.Run(0.3f);
         Assert.True(down.transform.position.y == 0 && down.transform.position.z < 0 && across.transform.position.x > 2);
+        Assert.Equal(1.6f, paced.GetComponent<hoMove>().tween.timeScale, 0.001f);
         EngineHost.Run(0.3f);
         Assert.Equal(2, down.GetComponent<hoMove>().tween.timeScale);
         // At twice the pace the short path ends at 0.75 s; the long one leaves the screen at 1.7 s, before its end at 3.5 s.

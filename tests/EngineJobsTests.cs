@@ -171,7 +171,7 @@ public class EngineJobsTests
         UIRectMove move = null;
         UIRotateTransform spin = null, pong = null;
         Text text = null;
-        ParticleSystem own = null, child = null;
+        ParticleSystem own = null, child = null, nested = null;
         EngineHost.Build(() =>
         {
             move = AddUi<UIRectMove>("Move");
@@ -190,6 +190,8 @@ public class EngineJobsTests
             var holder = new GameObject("Effects").AddComponent<ParticleUnscaledTime>();
             child = Add<ParticleSystem>("Sparks");
             child.transform.parent = holder.transform;
+            nested = Add<ParticleSystem>("Embers");
+            nested.transform.parent = child.transform;
         });
         EngineHost.Run(1);
         Near(new Vector3(10, 0, 0), move.transform.position, 0.01f);
@@ -203,7 +205,15 @@ public class EngineJobsTests
         Assert.Equal("Hello world!", text.text);
         Assert.Equal(2.5f, own.time, 0.05f);
         Assert.Equal(2.5f, child.time, 0.05f);
+        Assert.Equal(2.5f, nested.time, 0.05f);
         Assert.Equal(-100f, pong.Speed.z, 0.01f);
+
+        // Resumed as the swing turns, it swings afresh; a second Pong would turn it again within 0.75 s.
+        EngineHost.Run(3);
+        EngineHost.SendPause(false);
+        EngineHost.SendFocus(true);
+        EngineHost.Run(0.75f);
+        Assert.Equal(100f, pong.Speed.z, 0.01f);
     }
 
     [Fact]

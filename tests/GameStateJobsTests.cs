@@ -119,7 +119,7 @@ public class GameStateJobsTests
             text.gameObject.AddComponent<LocTxt>().ToUpper = true;
         });
         EngineHost.Step(0.1f);
-        Assert.Equal("Play", text.text);
+        Assert.Equal("PLAY", text.text);
         GameEnvironment.Translator.ChangeLanguage("de");
         Assert.Equal("SPIELEN", text.text);
     }

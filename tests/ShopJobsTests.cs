@@ -163,6 +163,13 @@ public class ShopJobsTests
         Assert.True(UI_Wnd_IAP.Animating && Playing(energy.GeneratorSound));
         EngineHost.Run(5.5f, 0.5f);
         Assert.False(UI_Wnd_IAP.Animating || Playing(energy.GeneratorSound) || energy.Anim.GetBool("show"));
+        // Closing the window mid-effect releases the shop's lock.
+        GameEnvironment.Energy = 40; GameEnvironment.Crystals = 15;
+        energy.GetComponent<Button>().onClick.Invoke();
+        Assert.True(UI_Wnd_IAP.Animating);
+        wnd.gameObject.SetActive(false);
+        wnd.gameObject.SetActive(true);
+        Assert.False(UI_Wnd_IAP.Animating);
     }
 
     [Fact]
