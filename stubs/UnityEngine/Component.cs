@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour: lookups, enabled, coroutines.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -15,13 +14,6 @@ namespace UnityEngine
         public override string name
         {
             get { return owner.name; }
-            set { owner.name = value; }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         internal virtual void Attach(GameObject go)

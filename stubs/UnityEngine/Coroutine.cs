@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -21,13 +20,9 @@ namespace UnityEngine
     }
 
     /// <summary>Waits while keepWaiting is true, checked once a frame.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -86,7 +81,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction))
+                if (y is IEnumerator)
                 {
                     stack.Push((IEnumerator)y);
                     continue;
@@ -100,24 +95,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Loads a URL in the background: file:// from the disk, http(s) through the network.</summary>
+    /// <summary>Loads a file:// URL from the disk.</summary>
     public class WWW : CustomYieldInstruction
     {
         readonly Task<byte[]> task;
 
         public WWW(string url)
         {
+            // The file is read at once; a failure is kept as the error.
             var uri = new Uri(url);
-            if (uri.IsFile)
-            {
-                // A local file is read at once; a failure is kept as the error.
-                task = new Task<byte[]>(() => File.ReadAllBytes(uri.LocalPath));
-                task.RunSynchronously();
-            }
-            else
-            {
-                task = Task.Run(() => new HttpClient().GetByteArrayAsync(uri));
-            }
+            task = new Task<byte[]>(() => File.ReadAllBytes(uri.LocalPath));
+            task.RunSynchronously();
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }

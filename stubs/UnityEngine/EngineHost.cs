@@ -135,8 +135,6 @@ namespace UnityEngine
         /// <summary>Loads a level now, as the host does at start; the game's own loads wait for the end of the frame.</summary>
         public static void LoadLevel(int index) { Load(index); }
 
-        public static void LoadLevel(string name) { Load(name); }
-
         /// <summary>The key counts as released in the next frame.</summary>
         public static void PressKey(KeyCode key) { pressed.Add(key); }
 

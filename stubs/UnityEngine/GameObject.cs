@@ -17,8 +17,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>A new object enters the running scene (or a prefab when parented under one).</summary>
         public GameObject(string name) : this(name, false, true) { }
 
@@ -31,7 +29,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
 
         public bool activeInHierarchy { get { return inScene && activeInTree; } }
@@ -50,8 +47,6 @@ namespace UnityEngine
             if (was != activeInHierarchy)
                 EngineHost.ActivationChanged(this, !was);
         }
-
-        public bool CompareTag(string value) { return tag == value; }
 
         public T AddComponent<T>() where T : Component
         {
@@ -134,22 +129,17 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        /// <summary>An active object of the running scene by name, or by a path of names from a root.</summary>
+        /// <summary>An active object of the running scene by name.</summary>
         public static GameObject Find(string name)
         {
             foreach (GameObject go in EngineHost.SceneObjects())
             {
                 if (!go.activeInHierarchy)
                     continue;
-                if (name.IndexOf('/') < 0 ? go.name == name : PathOf(go).EndsWith(name.TrimStart('/')))
+                if (go.name == name)
                     return go;
             }
             return null;
-        }
-
-        static string PathOf(GameObject go)
-        {
-            return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
         }
 
         public static GameObject FindGameObjectWithTag(string tag)

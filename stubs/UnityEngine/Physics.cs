@@ -119,15 +119,12 @@ namespace UnityEngine
 
         public GameObject gameObject { get; private set; }
         public Transform transform { get { return gameObject.transform; } }
-        public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
         public ContactPoint[] contacts { get; private set; }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
 
         public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.GetComponent<Rigidbody>(); } }
@@ -163,7 +160,7 @@ namespace UnityEngine
                 float along = Mathf.Clamp(Vector3.Dot(c.transform.position - origin, direction), 0, maxDistance);
                 Vector3 closest = origin + direction * along;
                 if (c.Distance(closest) <= radius)
-                    hits.Add(new RaycastHit { collider = c, point = closest, distance = along });
+                    hits.Add(new RaycastHit { collider = c });
             }
             return hits.ToArray();
         }

@@ -23,10 +23,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     /// <summary>A perspective camera looking along its forward; the screen is the host's Screen size.</summary>
@@ -80,7 +77,6 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { m_Materials = new[] { value }; }
         }
 
@@ -124,11 +120,6 @@ namespace UnityEngine
                 }
                 return sharedMesh;
             }
-            set
-            {
-                sharedMesh = value;
-                instanced = true;
-            }
         }
     }
 
@@ -139,7 +130,6 @@ namespace UnityEngine
         [NonSerialized] bool playing;
         [NonSerialized] float elapsed;
 
-        public bool isPlaying { get { return playing; } }
         public float time { get { return elapsed; } }
 
         public void Play(bool withChildren = true)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's runtime services: Time, Application, Debug, Input, Screen, SystemInfo, PlayerPrefs and Resources.
+// Stand-in for the Unity engine's runtime services: Time, Application, Debug, Input, Screen, SystemInfo, PlayerPrefs, Resources and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -182,19 +182,12 @@ namespace UnityEngine
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            string v = Get(key, "float");
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, "string") ?? defaultValue;
         }
 
         public static void SetInt(string key, int value) { Values[key] = new[] { "int", value.ToString(CultureInfo.InvariantCulture) }; }
-        public static void SetFloat(string key, float value) { Values[key] = new[] { "float", value.ToString("R", CultureInfo.InvariantCulture) }; }
         public static void SetString(string key, string value) { Values[key] = new[] { "string", value }; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); }

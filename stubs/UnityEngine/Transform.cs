@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine's Transform and RectTransform: the hierarchy with local and world position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] Vector3 m_LocalPosition;
         [NonSerialized] Quaternion m_LocalRotation = Quaternion.identity;
@@ -22,7 +21,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 position
@@ -60,8 +58,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -126,15 +122,6 @@ namespace UnityEngine
 
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-                m_LocalRotation = m_LocalRotation * q;
-            else
-                rotation = q * rotation;
-        }
-
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -186,8 +173,7 @@ namespace UnityEngine
         [NonSerialized] Vector2 m_SizeDelta = new Vector2(100, 100);
         [NonSerialized] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+        public Vector2 sizeDelta { set { m_SizeDelta = value; } }
 
         /// <summary>The rectangle in local space, around the pivot.</summary>
         public Rect rect

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI: Canvas, Text, Image, Button, UnityEvent and the pointer event interfaces.
+// Stand-in for the Unity engine's UI: Canvas, RectTransformUtility, Graphic, Text, Image, Selectable, Button, UnityEvent and the pointer event interfaces.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -36,7 +36,6 @@ namespace UnityEngine.Events
         [SerializeField] List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
 
         public void Invoke()
         {

@@ -75,10 +75,4 @@ public class uScript_Update : MonoBehaviour
         if (OnLateUpdate != null)
             OnLateUpdate(this, EventArgs.Empty);
     }
-
-    void FixedUpdate()
-    {
-        if (OnFixedUpdate != null)
-            OnFixedUpdate(this, EventArgs.Empty);
-    }
 }
