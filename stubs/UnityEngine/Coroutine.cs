@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -95,27 +94,28 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Loads a file:// URL from the disk.</summary>
+    /// <summary>Loads a file:// URL from the disk, at once.</summary>
     public class WWW : CustomYieldInstruction
     {
-        readonly Task<byte[]> task;
+        readonly string m_Error;
 
         public WWW(string url)
         {
-            // The file is read at once; a failure is kept as the error.
             var uri = new Uri(url);
-            task = new Task<byte[]>(() => File.ReadAllBytes(uri.LocalPath));
-            task.RunSynchronously();
+            // A failure to read the file is kept as the error.
+            try
+            {
+                File.ReadAllBytes(uri.LocalPath);
+            }
+            catch (Exception e)
+            {
+                m_Error = e.Message;
+            }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-        public bool isDone { get { return task.IsCompleted; } }
-        public override bool keepWaiting { get { return !isDone; } }
-
-        public string error
-        {
-            get { return task.IsFaulted ? task.Exception.GetBaseException().Message : null; }
-        }
+        public override bool keepWaiting { get { return false; } }
+        public string error { get { return m_Error; } }
     }
 }
