@@ -182,8 +182,8 @@ public class Boss2 : MonoBehaviour
 	{
 		bool isActive = false;
 		float angle = 60;
-		// Seconds for one 60-degree step; a SmallRotSpeed of 20 gives 3.
-		float dt = angle/SmallRotSpeed;
+		// Seconds for one 60-degree step; a CenterRotSpeed of 20 gives 3.
+		float dt = angle/CenterRotSpeed;
 		TekTurret = -1;
 		bool NextTurret = false;
 		bool isWork = true;
@@ -199,7 +199,7 @@ public class Boss2 : MonoBehaviour
 				if (TekTurret == CenterTurret.Length) {
 					TekTurret = 0;
 				}
-				// An inactive parent NPC skips both the firing and the SmallTime wait.
+				// An inactive parent NPC skips both the firing and the CenterTime wait.
 				isWork = CenterTurret[TekTurret].transform.parent.gameObject.activeSelf;
 			}
 			SoundCenter.Play();
@@ -237,7 +237,7 @@ public class Boss2 : MonoBehaviour
 				yield return null;
 			} else {
 				NextTurret = false;
-				yield return new WaitForSeconds(SmallTime);
+				yield return new WaitForSeconds(CenterTime);
 			}
 		}
 		

@@ -51,16 +51,16 @@ public class DistanceBoost : MonoBehaviour {
                 if (TL.DistanceBustStart == -1)
                 {
                     float tm = Time;
-                    int dc = -1;
+                    int dc = 0;
                     foreach (GameEvent gm in TL.EventList)
                     {
-                        dc++;
                         tm -= gm.timer;
                         if (tm<0)
                         {
                             gm.timer = -tm;
                             break;
                         }
+                        dc++;
                     }
                     if (dc>0)
                     {

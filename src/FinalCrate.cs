@@ -51,7 +51,7 @@ public class FinalCrate : MonoBehaviour {
     {
         if (isBoss) StageEnviroment.KillBoss = 1;
         
-        Random.seed = (int)Time.realtimeSinceStartup * 10000;
+        Random.seed = (int)(Time.realtimeSinceStartup * 10000);
         Destroy(gameObject);
         if (ArtOfDie)
         {

@@ -117,7 +117,7 @@ public class FontainOfCoins : MonoBehaviour {
         for (int i = 0; i < Count; )
         {
             int dcnt = (int)(Time.deltaTime / dt) + 1;
-            for (int dd = 0; dd < dcnt; dd++)
+            for (int dd = 0; dd < dcnt && i < Count; dd++)
             {
                 Vector3 rnd = new Vector3(Random.Range(-Radius, Radius), 0, Random.Range(-Radius, Radius));
                 rnd.Normalize();

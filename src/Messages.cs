@@ -7,7 +7,6 @@ using UnityEngine;
 public delegate void OnChange (int val);
 public delegate void OnGroupSoundVolumeChange(float vol);
 public delegate void OnGUIEvent();
-[AddComponentMenu("Game/NPC/Controller")]
 public delegate void OnDie(GameObject GO);
 public delegate void OnActivateTurrets(bool Acivate);
 public delegate void ToShow();

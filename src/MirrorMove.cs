@@ -48,11 +48,16 @@ public class MirrorMove : MonoBehaviour
         if (yRot) {
             trot.y = NormAngle(trot.y);
             trot.y *= KfRotY;
+        } else {
+            trot.y = transform.eulerAngles.y;
         }
         if (zRot)
         {
             trot.z = NormAngle(trot.z);
             trot.z *= KfRotZ;
+        } else
+        {
+            trot.z = transform.eulerAngles.z;
         }
         if (xRot || yRot || zRot)
             transform.rotation = Quaternion.Euler(trot);

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// Enemy core: path following, turret switching, damage with a hit flash, death with scores, loot
 /// and effects, and the OnDie notification.
 /// </summary>
+[AddComponentMenu("Game/NPC/Controller")]
 public class NPCControl : MonoBehaviour
 {
     public int Rank;
@@ -66,9 +67,10 @@ public class NPCControl : MonoBehaviour
 
     public void StopMoveNPC()
     {
-        // The current time scale is saved so StartMoveNPC restores it; calling Stop twice saves
-        // zero and the NPC stays frozen.
-        stopMoveScale = MoveScript.tween.timeScale;
+        // The current time scale is saved so StartMoveNPC restores it; calling Stop again while
+        // stopped keeps the saved scale.
+        if (MoveScript.tween.timeScale != 0)
+            stopMoveScale = MoveScript.tween.timeScale;
         MoveScript.tween.timeScale = 0;
     }
 
@@ -268,9 +270,9 @@ public class NPCControl : MonoBehaviour
 
         if (MaxAngle != 0)
         {
-            // Roll is driven by how much the heading turned since last frame, giving a bank into
-            // turns limited to ±MaxAngle.
-            float antiAngle = Vector3.Angle(_forward, transform.forward);
+            // Roll is driven by how much the heading turned since last frame, signed by the side it
+            // turned to, giving a bank into turns limited to ±MaxAngle.
+            float antiAngle = Vector3.Angle(_forward, transform.forward) * -Mathf.Sign(Vector3.Cross(_forward, transform.forward).y);
             _forward = transform.forward;
 
             Vector3 newRot = transform.rotation.eulerAngles;
@@ -367,7 +369,10 @@ public class NPCControl : MonoBehaviour
 			else
 			{
 				// When the NPC is deactivated rather than destroyed, ArtOfDie is treated as a
-				// child object and just switched on.
+				// child object and just switched on; as a direct child it first moves up to the
+				// NPC's parent, so it does not stay hidden with the NPC.
+				if (ArtOfDie.transform.parent == transform)
+					ArtOfDie.transform.parent = transform.parent;
 				ArtOfDie.SetActive(true);
 			}
 		}
@@ -415,9 +420,8 @@ public class NPCControl : MonoBehaviour
         foreach (MeshRenderer mr in mrList)
         {
             if (!mr) continue;
-            // A renderer with a single material has no flash slot to remove; this stops the whole
-            // loop, not just this renderer.
-            if (mr.sharedMaterials.Length == 1) break;
+            // A renderer with a single material has no flash slot to remove, so it is skipped.
+            if (mr.sharedMaterials.Length == 1) continue;
 
             mat = new Material[mr.sharedMaterials.Length - 1];
             for (int i = 0; i < mr.sharedMaterials.Length - 1; i++)

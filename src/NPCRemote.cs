@@ -22,7 +22,9 @@ public class NPCRemote : MonoBehaviour
 
 	void OnEnable()
 	{
-		gameObject.SetActive(NPC.gameObject.activeSelf);
+		// Before Start has found an unassigned NPC there is nothing to mirror yet.
+		if (NPC)
+			gameObject.SetActive(NPC.gameObject.activeSelf);
 	}
 
     // Update is called once per frame

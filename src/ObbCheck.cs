@@ -28,9 +28,9 @@ public class ObbCheck : MonoBehaviour {
 	{ 
 		Debug.LogError ("Start ObbCheck");
 
-        int sdkLevel = 23;
+        int sdkLevel;
 		 
-        sdkLevel = Int32.Parse( SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf( "-" ) + 1, 3)) ;
+        if (!Int32.TryParse( SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf( "-" ) + 1, 3), out sdkLevel)) sdkLevel = 23;
        
 		Debug.LogFormat("[ObbCheck][RequestPermission]SDK Level:"+sdkLevel);
 
@@ -39,8 +39,7 @@ public class ObbCheck : MonoBehaviour {
 			Permission.SetActive(false);
 			StartObbCheck();
 		}
-
-        if (PlayerPrefs.GetInt("Permission",0)==1)
+        else if (PlayerPrefs.GetInt("Permission",0)==1)
         {
             Permission.SetActive(false);
             StartObbCheck();
@@ -63,8 +62,8 @@ public class ObbCheck : MonoBehaviour {
 	{
 		Instantiate (Loading);
 		Permission.SetActive(false);
-		int sdkLevel = 23;
-		sdkLevel = Int32.Parse( SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf( "-" ) + 1, 3)) ;
+		int sdkLevel;
+		if (!Int32.TryParse( SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf( "-" ) + 1, 3), out sdkLevel)) sdkLevel = 23;
 		Debug.LogFormat("[ObbCheck][RequestPermission]SDK Level:"+sdkLevel);
 		if (sdkLevel < 24)
 		{
@@ -160,6 +159,7 @@ public class ObbCheck : MonoBehaviour {
 		else{
 			Debug.Log("wwww No Error");
 		}
+		www.Dispose();
 		Debug.Log("Application.LoadLevel(1)");
 		#if UNITY_5_6_OR_NEWER
 		SceneManager.LoadScene(1);
@@ -185,8 +185,8 @@ public class ObbCheck : MonoBehaviour {
                     PlayerPrefs.SetInt("Permission",1);
 					Debug.LogFormat("YES:Permission");
                     
-                    int sdkLevel = 23;
-                    sdkLevel = Int32.Parse( SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf( "-" ) + 1, 3)) ;
+                    int sdkLevel;
+                    if (!Int32.TryParse( SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf( "-" ) + 1, 3), out sdkLevel)) sdkLevel = 23;
                     Debug.LogFormat("[ObbCheck][RequestPermission]SDK Level:"+sdkLevel);
 
                     if (sdkLevel < 24)
@@ -215,11 +215,7 @@ public class ObbCheck : MonoBehaviour {
             
 		}
         else{
-            #if UNITY_5_6_OR_NEWER
-			SceneManager.LoadScene(1);
-			#else
-			Application.LoadLevel(1);
-			#endif
+            CheckObb();
         }
 	}
 

@@ -81,12 +81,18 @@ public class ObjectShakerLine: MonoBehaviour
             DestPos = StartPos + 
 				new Vector3(UnityEngine.Random.Range(MinPos.x, MaxPos.x), UnityEngine.Random.Range(MinPos.y, MaxPos.y), UnityEngine.Random.Range(MinPos.z, MaxPos.z)) * Mathf.Lerp(1,0,_tm / ShakeTime);
 
-			// Waits in scaled time even when UnscaledTime is set, so a timescale of zero stalls
-			// the shake.
-			yield return new WaitForSeconds(DeltaTime);
+			if (UnscaledTime)
+			{
+				yield return new WaitForUnscaledSeconds(DeltaTime);
+			}
+			else
+			{
+				yield return new WaitForSeconds(DeltaTime);
+			}
         }
 
-        // Snaps back to the exact start position so smoothing leaves no drift.
+        // Snaps back to the exact start position so smoothing leaves no drift, and stops holding the
+        // object there.
         pos = DestPos = StartPos;
         if (LocalSpace)
         {
@@ -96,5 +102,6 @@ public class ObjectShakerLine: MonoBehaviour
         {
             Obj.transform.position = StartPos;
         }
+        enabled = false;
     }
 }

@@ -137,9 +137,8 @@ public class Train : MonoBehaviour {
 		CurrentWagon.ForwardWagon = NextWagon;
 		Wagon wagon = CurrentWagon.GetComponent<Wagon>();
 		wagon.IsCurent = true;
-		// count is already 2 here because two wagons were fetched, so only the first two turrets
-		// of the first wagon start enabled.
-		for (int i = 0; i < count; i++)
+		// Every turret of the first wagon starts enabled.
+		for (int i = 0; i < wagon.TurretList.Length; i++)
 		{
 			wagon.TurretList[i].enabled = true;
 		}
@@ -184,12 +183,13 @@ public class Train : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Rerolls until NextIdx accepts the index. It never ends if every prefab is exhausted, for
-	/// example with a single WagonPrefab entry once it has been used.
+	/// Rerolls until NextIdx accepts the index, ten times per prefab at most. If none is accepted
+	/// by then, for example with a single WagonPrefab entry once it has been used, the last roll
+	/// is taken.
 	/// </summary>
 	private int RandomWagon(){
 		int rnd = UnityEngine.Random.Range(0,WagonPrefab.Length);
-		while (NextIdx(rnd)) rnd = UnityEngine.Random.Range(0,WagonPrefab.Length);
+		for (int tries = 1; NextIdx(rnd) && tries < WagonPrefab.Length * 10; tries++) rnd = UnityEngine.Random.Range(0,WagonPrefab.Length);
 		return rnd;
 	}
 	

@@ -55,9 +55,7 @@ public class UIRotateTransform : MonoBehaviour
         float dt = UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
 
         Quaternion dQ = Quaternion.Euler(Speed * dt);
-        // Reads this object's rotation but writes Transform, which only matches when Transform is
-        // on this object.
-        Transform.localRotation = transform.localRotation * dQ;
+        Transform.localRotation = Transform.localRotation * dQ;
     }
 
     IEnumerator Pong()

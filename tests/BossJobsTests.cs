@@ -65,8 +65,8 @@ public class BossJobsTests : StageTests
             boss.SoundCenter = Sound("Turn");
             boss.SoundOuter = Sound("Outer");
             boss.SoundMusic = Sound("BossMusic");
-            boss.SmallRotSpeed = 60;
-            boss.SmallTime = 2;
+            boss.SmallRotSpeed = boss.CenterRotSpeed = 60;
+            boss.SmallTime = boss.CenterTime = 2;
         });
         Assert.True(Playing(gui.StageMusic) && !StageEnviroment.isBossAppear);
         At(boss, 0, 10);
@@ -159,8 +159,8 @@ public class BossJobsTests : StageTests
         return Prefab(car);
     }
 
-    // The train from three wagons, five long, locked with its back at z 4, and its boss; the countdown on the HUD.
-    void TrainStage(float timeCount)
+    // The train from three wagons, five long, locked with its back at z 4, and its boss; the countdown on the HUD. Change alters the train before it starts.
+    void TrainStage(float timeCount, System.Action<Train> change = null)
     {
         Stage(() =>
         {
@@ -187,6 +187,7 @@ public class BossJobsTests : StageTests
             train.HyperMove = Prefab("Warp");
             gui.TouchPointer = new GameObject("Pointer");
             gui.TouchPointer.transform.SetParent(canvas.transform);
+            change?.Invoke(train);
         });
     }
 
@@ -226,6 +227,23 @@ public class BossJobsTests : StageTests
         Hit(car, 100);
         EngineHost.Run(0.1f);
         Assert.True(StageEnviroment.Win && !bar.activeSelf && Train.Instance == null && Count("Timer(Clone)") == 0);
+    }
+
+    [Fact]
+    public void TrainOfASingleOneGunWagonRepeatsItArmed()
+    {
+        TrainStage(100, train =>
+        {
+            Wagon car = Car("A");
+            car.TurretList = new[] { car.TurretList[0] };
+            train.WagonPrefab = new[] { car.gameObject };
+            train.length = 2;
+        });
+        EngineHost.Run(1.5f);
+        Assert.True(Current().TurretList[0].enabled && Count("Timer(Clone)") == 1);
+        Hit(Current(), 100);
+        EngineHost.Run(3);
+        Assert.Equal("A(Clone)", Current().name);
     }
 
     [Fact]

@@ -86,6 +86,9 @@ public class CombatJobsTests : StageTests
     public void EnemyFlashesOnHitAndDiesOnceWithScoresLootAndItsRemotePart()
     {
         NPCRemote part = null;
+        NPCControl shell = null;
+        int exceptions = 0;
+        Application.logMessageReceived += (text, trace, type) => exceptions += type == LogType.Exception ? 1 : 0;
         Stage(() =>
         {
             npc = Npc("Npc", 30);
@@ -98,11 +101,17 @@ public class CombatJobsTests : StageTests
             Drops(npc, 3, Item("Gem"));
             part = Add<NPCRemote>("Part");
             part.transform.SetParent(npc.transform, false);
-            part.NPC = npc;
             Drops(part, 3, Item("Bolt"));
             crate = Crate("Crate", 10);
             crate.MeleeDamage = 10;
+            shell = Npc("Shell", 1);
+            shell.DeactivateOnDie = true;
+            shell.ArtOfDie = new GameObject("Wreck");
+            shell.ArtOfDie.transform.SetParent(shell.transform, false);
+            shell.ArtOfDie.SetActive(false);
         });
+        // The part finds its NPC itself.
+        Assert.Equal(0, exceptions);
         int died = 0;
         npc.OnDie += go => died++;
         EngineHost.Collide(npc.gameObject, crate.gameObject, Vector3.zero, Vector3.up);
@@ -118,6 +127,28 @@ public class CombatJobsTests : StageTests
         Assert.Equal("+50", canvas.transform.GetChild(0).GetComponent<Text>().text);
         Assert.Equal(new[] { 1, 0, 1, 1 }, new[] { "Coin", "Gem", "Bolt", "Blast" }.Select(n => Count(n + "(Clone)")));
         Assert.Equal(0, Count("Npc") + Count("Part") + Count("Crate"));
+        // One that is only deactivated shows its own wreck.
+        Hit(shell, 1);
+        Assert.True(!shell.gameObject.activeSelf && shell.ArtOfDie.activeInHierarchy);
+    }
+
+    [Fact]
+    public void EnemyBanksIntoEachTurn()
+    {
+        Stage(() => npc = Npc("Npc", 10));
+        float Turn(float yaw)
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                npc.transform.rotation = Quaternion.Euler(0, npc.transform.eulerAngles.y + yaw, npc.transform.eulerAngles.z);
+                EngineHost.Step(0.02f);
+            }
+            float roll = npc.transform.eulerAngles.z;
+            return roll > 180 ? roll - 360 : roll;
+        }
+        // A right turn lowers the right side (negative roll), a left turn the left side.
+        Assert.Equal(-45, Turn(2), 1);
+        Assert.Equal(45, Turn(-2), 1);
     }
 
     [Fact]

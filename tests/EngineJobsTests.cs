@@ -94,6 +94,10 @@ public class EngineJobsTests
         Assert.InRange((cam.transform.position - new Vector3(1, 2, 3)).magnitude, 0f, 0.9f);
         EngineHost.Run(1);
         Assert.Equal(new Vector3(1, 2, 3), cam.transform.position);
+        // The shake over, the object is free to move again.
+        cam.transform.position = Vector3.zero;
+        EngineHost.Step(0.1f);
+        Assert.Equal(Vector3.zero, cam.transform.position);
     }
 
     [Fact]
@@ -169,7 +173,7 @@ public class EngineJobsTests
     public void UiMovesSpinsTypesAndPlaysParticlesOnItsClock()
     {
         UIRectMove move = null;
-        UIRotateTransform spin = null, pong = null;
+        UIRotateTransform spin = null, pong = null, remote = null;
         Text text = null;
         ParticleSystem own = null, child = null, nested = null;
         EngineHost.Build(() =>
@@ -178,6 +182,9 @@ public class EngineJobsTests
             move.Dir = new Vector3(10, 0, 0);
             spin = AddUi<UIRotateTransform>("Spin");
             spin.Speed = new Vector3(0, 0, 90);
+            remote = AddUi<UIRotateTransform>("Remote");
+            remote.Speed = spin.Speed;
+            remote.Transform = Add<RectTransform>("Icon");
             pong = AddUi<UIRotateTransform>("Pong");
             pong.Speed = new Vector3(0, 0, 100); pong.PingPong = true; pong.SlowAccelTime = 0.5f;
             pong.UnscaledTime = true;
@@ -196,6 +203,7 @@ public class EngineJobsTests
         EngineHost.Run(1);
         Near(new Vector3(10, 0, 0), move.transform.position, 0.01f);
         Assert.Equal(90f, spin.transform.localEulerAngles.z, 0.1f);
+        Assert.Equal(90f, remote.Transform.localEulerAngles.z, 0.1f);
         Assert.Equal(100f, pong.Speed.z, 0.01f);
         Assert.Equal("Hello ", text.text.Substring(0, 6));
 

@@ -81,6 +81,30 @@ public class GameStateJobsTests
     }
 
     [Fact]
+    public void ObbCheckFetchesAMissingObbWhenThePermissionWasGrantedAndStartsOnAnOsWithoutApiLevel()
+    {
+        GooglePlayDownloader.ExpansionFolder = Directory.CreateTempSubdirectory().FullName;
+        GooglePlayDownloader.FetchRequested = false;
+        AndroidPermissionsManager.Granted.Add("android.permission.WRITE_EXTERNAL_STORAGE");
+        EngineHost.OperatingSystem = "Android OS 6.0 / API-23 (MRA58K)";
+        ObbCheck obb = null;
+        EngineHost.Build(() => obb = Obb());
+        EngineHost.Step(0.1f);
+        obb.StartObbCheck();
+        Assert.True(GooglePlayDownloader.FetchRequested);
+
+        // A desktop's OS names no API level: a second start goes on to level one.
+        EngineHost.Reset();
+        EngineHost.Platform = RuntimePlatform.OSXPlayer;
+        EngineHost.OperatingSystem = "Mac OS X 10.15.7";
+        EngineHost.RegisterScene(1, "Loader", () => { });
+        PlayerPrefs.SetInt("Permission", 1);
+        EngineHost.Build(() => Obb());
+        EngineHost.Run(0.2f, 0.1f);
+        Assert.Equal(1, Application.loadedLevel);
+    }
+
+    [Fact]
     public void SaveThenLoadBringsBackTheWholeGame()
     {
         DataBase data = Data();

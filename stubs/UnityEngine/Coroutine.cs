@@ -95,7 +95,7 @@ namespace UnityEngine
     }
 
     /// <summary>Loads a file:// URL from the disk, at once.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly string m_Error;
 
@@ -117,5 +117,7 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return false; } }
         public string error { get { return m_Error; } }
+        // The stand-in keeps no native data to free.
+        public void Dispose() { }
     }
 }
