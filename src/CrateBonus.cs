@@ -132,7 +132,7 @@ public class CrateBonus : MonoBehaviour {
             }
         }
 
-        Loot[] lst = base.gameObject.GetComponents<Loot>();
+        Loot[] lst = gameObject.GetComponents<Loot>();
         if (lst.Length > 0) {
             foreach (Loot _l in lst) {
                 if (_l.enabled) {
@@ -144,7 +144,7 @@ public class CrateBonus : MonoBehaviour {
         Destroy(gameObject);
         if (ArtOfDie) {
             GameObject go = Instantiate(ArtOfDie, transform.position, transform.rotation);
-            RandomRotation rr = base.gameObject.GetComponent<RandomRotation>();
+            RandomRotation rr = gameObject.GetComponent<RandomRotation>();
             if (rr) {
                 RandomRotation rrr = go.AddComponent<RandomRotation>();
                 rrr.Angle = rr.Angle;

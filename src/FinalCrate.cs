@@ -56,7 +56,7 @@ public class FinalCrate : MonoBehaviour {
         if (ArtOfDie)
         {
             GameObject go = Instantiate(ArtOfDie, transform.position, transform.rotation) as GameObject;
-            RandomRotation rr = base.gameObject.GetComponent<RandomRotation>();
+            RandomRotation rr = gameObject.GetComponent<RandomRotation>();
             if (rr)
             {
                 RandomRotation rrr = go.AddComponent<RandomRotation>();
@@ -64,7 +64,7 @@ public class FinalCrate : MonoBehaviour {
                 rrr.UseRandom = false;
             }
         }
-        Loot[] lst = base.gameObject.GetComponents<Loot>();
+        Loot[] lst = gameObject.GetComponents<Loot>();
         if (lst.Length > 0)
         {
             foreach (Loot _l in lst)
