@@ -121,7 +121,7 @@ public class UI_Btn_IAP_Box : MonoBehaviour, UnityEngine.EventSystems.IPointerCl
         if (RareCore)
         {
             // Core slot 3 gets 10 more each time RareCore is set.
-            GameEnvironment.DataBase.CoreList[3].Count += 10;
+            GameEnvironment.DataBase.CoreList[(int)CoreType.Core5].Count += 10;
         }
 
         // One mod is picked at random among those not yet enabled; if all are enabled nothing is
